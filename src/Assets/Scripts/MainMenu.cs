@@ -74,5 +74,6 @@ public class MainMenu : MonoBehaviour {
 	/// </summary>
 	public void Exit()
 	{
+		Application.Quit ();
     }
 }
