@@ -44,11 +44,11 @@ namespace UnityEngine {
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
 			var behaviours = Active ().SelectMany (o => o._components.OfType<MonoBehaviour> ()).ToList ();
-			foreach (var b in behaviours.Where (b => !b._awoken).ToList ()) {
+			foreach (var b in behaviours.Where (b => !b._awoken)) {
 				b._awoken = true;
 				Call (b, "Awake");
 			}
-			foreach (var b in behaviours.Where (b => !b._started).ToList ()) {
+			foreach (var b in behaviours.Where (b => !b._started)) {
 				b._started = true;
 				Call (b, "Start");
 			}

@@ -43,7 +43,7 @@ public class GameTests {
 	static string Shown (string name) => Find (name).GetComponent<Text> ()?.text ?? Find (name).GetComponent<Image> ().sprite.name;
 	static Transform Player => GameObject.FindGameObjectWithTag ("Player").transform;
 	static Animator Dragon => GameObject.FindGameObjectWithTag ("Dragon").GetComponent<Animator> ();
-	static float[] Enemies => Engine.objects.Where (o => o.tag == "Enemy").Select (o => o.transform.position.x).ToArray ();
+	static float [] Enemies => Engine.objects.Where (o => o.tag == "Enemy").Select (o => o.transform.position.x).ToArray ();
 
 	[Fact]
 	public void SplashKeepsTheScreenAwakeAndOpensTheMenuAfterSevenSeconds ()
