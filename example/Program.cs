@@ -134,9 +134,9 @@ public static class Program {
 		var container = new GameObject ("Player Container") { tag = "Player Container" };
 		container.AddComponent<Rigidbody> ();
 		var player = Place (new GameObject ("Player") { tag = "Player" }, container, 0, 6, 0);
-		Set (player.AddComponent<PlayerOrbit> (), "_minX", -360f, "_maxX", 360f, "_minY", -360f, "_maxY", 360f, "_smoothing", 1f, "_positionalSmoothing", 5f);
+		Set (container.AddComponent<PlayerOrbit> (), "_minX", -360f, "_maxX", 360f, "_minY", -360f, "_maxY", 360f, "_smoothing", 1f, "_positionalSmoothing", 5f);
 		player.AddComponent<Collider> ().size = new Vector3 (2, 2, 2);
-		Set (player.AddComponent<CollisionMessages> (), "_tag", "Ground", "_totalHealth", 100f, "_demageAmmount", 40f, "_audioSplash", Asset<AudioClip> ("splash"));
+		Set (player.AddComponent<PlayerCollider> (), "_tag", "Ground", "_totalHealth", 100f, "_demageAmmount", 40f, "_audioSplash", Asset<AudioClip> ("splash"));
 		var dragon = Place (new GameObject ("Dragon") { tag = "Dragon" }, player, 0, 0, 0);
 		var animator = dragon.AddComponent<Animator> ();
 		animator.SetFloat (Animator.StringToHash ("Motion_Speed"), 1); 							// As its controller sets it

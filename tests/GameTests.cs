@@ -136,6 +136,9 @@ public class GameTests {
 		var before = Player.position;
 		Run ("wait 1");
 		Assert.True (Player.position.x > before.x + 0.5f && Player.position.z > before.z + 0.5f);
+		Program.Set (GameObject.FindGameObjectWithTag ("Player Container").GetComponent<PlayerOrbit> (), "_minY", -30f, "_maxY", 30f);
+		Run ("drag 0 -20 0.5", "wait 0.02", "drag 0 1 0.2"); 								// Nose up, let go, then a little down
+		Assert.True (Player.forward.y > 0);
 	}
 
 	[Fact]
@@ -204,13 +207,13 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void ThirdShotEndsTheGameShowingTheBestAndSavingSettings ()
+	public void ThirdShotEndsTheGameShowingTheScoreAndSavingSettings ()
 	{
 		File.WriteAllText (PlayerPrefs.file, "highscorePos=30");
 		Load ("Gameplay");
-		Run ("wait 15");
+		Run ("tap 551 338", "wait 15");
 		Assert.Null (GameObject.FindGameObjectWithTag ("Player Container"));
-		Assert.Equal ("30", Shown ("Final Score"));
+		Assert.Equal ("5", Shown ("Final Score"));
 		Assert.True (Printed ("ad: interstitial"));
 		Assert.Contains ("Help=1", File.ReadAllText (PlayerPrefs.file));
 	}

@@ -61,8 +61,8 @@ public class Gamemanager : MonoBehaviour {
 	{
 		int prefsHigh = Highscore;
 	    
-		PlayerPrefs.GetInt ("highscorePos", Highscore);
-		FinalScore.text = prefsHigh.ToString ();
+		PlayerPrefs.SetInt ("highscorePos", prefsHigh);
+		FinalScore.text = gameScore.ToString ();
 		PlayerPrefs.Save ();
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 // Class for handling actions on collisions of the player
 
-public class CollisionMessages : MonoBehaviour {
+public class PlayerCollider : MonoBehaviour {
 
 	[SerializeField] private string _tag; 													// Name of collider for player to sense
 	[SerializeField] private float _totalHealth; 											// Total Health points for player <Will be increased when added positive health pickups>

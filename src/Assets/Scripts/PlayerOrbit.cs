@@ -45,7 +45,7 @@ public class PlayerOrbit : MonoBehaviour {
 				_targetTransform.rotation = Quaternion.Slerp (_targetTransform.rotation, rotation, Time.deltaTime * _positionalSmoothing);
 			} else {
 				var rotation = Quaternion.Euler (0.0f, _targetTransform.eulerAngles.y, 0.0f); 
-				_targetTransform.rotation = Quaternion.Slerp (this.transform.rotation, rotation, Time.deltaTime * _positionalSmoothing);
+				_targetTransform.rotation = Quaternion.Slerp (_targetTransform.rotation, rotation, Time.deltaTime * _positionalSmoothing);
 				_x = _targetTransform.eulerAngles.y;
 				_y = _targetTransform.eulerAngles.x;
 			}
@@ -60,7 +60,7 @@ public class PlayerOrbit : MonoBehaviour {
 		if (_current < -360f)
 			_current += 360;
 
-		if (_current > 360f)
+		if (_current > 180f)
 			_current -= 360;
 
 		return Mathf.Clamp (_current, _localMin, _localMax);
