@@ -49,7 +49,7 @@ public class Gamemanager : MonoBehaviour {
 		_snapShotsPlayer [1].TransitionTo (0.01f);
 		_audioSource = gameObject.AddComponent<AudioSource>();
 		_eventManager = gameObject.GetComponent<Eventmanager> ();
-		_helpDialog.SetActive (PlayerPrefs.GetInt ("Help", 0) == 0 ? true : false);
+		_helpDialog.SetActive (PlayerPrefs.GetInt ("Help", 0) == 0);
 		PlayerPrefs.SetInt ("Help", 1);
 		AdmobScript.BannerBC();
 	}

@@ -23,7 +23,7 @@ public class Hashes : MonoBehaviour {
 		_glide = Animator.StringToHash ("Glide");
 		_altitudeDecrease = Animator.StringToHash ("Altitude Decrease");
 		_landingPostion = Animator.StringToHash ("Landing Position");
-		_falling = Animator.StringToHash ("Falling");;
+		_falling = Animator.StringToHash ("Falling");
 		_death = Animator.StringToHash ("Death");
 		_fire = Animator.StringToHash ("Fire");
 	}

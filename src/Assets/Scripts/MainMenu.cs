@@ -38,7 +38,7 @@ public class MainMenu : MonoBehaviour {
 	void defaultSoundSettings()
 	{
 		_soundImage.sprite = _soundImages [PlayerPrefs.GetInt ("Sound", 1)];
-		AudioListener.volume = (float)PlayerPrefs.GetInt ("Sound", 1);
+		AudioListener.volume = PlayerPrefs.GetInt ("Sound", 1);
 	}
 
 	/// <summary>

@@ -39,7 +39,7 @@ public class PlayerCollider : MonoBehaviour {
 			if (_localHealth <= 0)
 				_gameManager.BroadcastMessage ("GameDecision");
 			else
-				_healthBar.localScale = new Vector3((float)_localHealth/(float)_totalHealth , 1, 1);
+				_healthBar.localScale = new Vector3(_localHealth/_totalHealth , 1, 1);
 		}
 
         
