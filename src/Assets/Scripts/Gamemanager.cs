@@ -59,9 +59,7 @@ public class Gamemanager : MonoBehaviour {
 	/// </summary>
 	void finalScoreDisplay()
 	{
-		int prefsHigh = Highscore;
-	    
-		PlayerPrefs.SetInt ("highscorePos", prefsHigh);
+		PlayerPrefs.SetInt ("highscorePos", Highscore);
 		FinalScore.text = gameScore.ToString ();
 		PlayerPrefs.Save ();
 	}

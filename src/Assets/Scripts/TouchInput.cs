@@ -27,9 +27,8 @@ public class TouchInput : MonoBehaviour , IBeginDragHandler , IDragHandler , IEn
 
 	public void OnDrag(PointerEventData _data)
 	{
-		Vector2 _currentPos = _data.delta;
-		_inputs [_horizontalAxis] = _currentPos.x;
-		_inputs [_verticalAxis] = _currentPos.y;
+		_inputs [_horizontalAxis] = _data.delta.x;
+		_inputs [_verticalAxis] = _data.delta.y;
 	}
 
 	public void OnEndDrag(PointerEventData _data)
